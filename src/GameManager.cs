@@ -433,7 +433,7 @@ public class GameManager : MonoBehaviour
         }
 
         // An empty stealth bar counts as death. Health is forced to 0 so the health branch of
-        // CheckLevelFailure handles it.
+        // CheckLevelFailure handles it, once: a failed level is not failed again.
         if (secrecySlider.value <= 0 && !GlobalInfo.MainGameInfo.levelComplete)
         {
             GlobalInfo.MainGameInfo.health = 0;
@@ -1319,6 +1319,7 @@ public class GameManager : MonoBehaviour
         // at 9 and the coming-soon screen is shown instead of the clear panel.
         if (GlobalInfo.MainGameInfo.currentMission > 9)
         {
+            finalMission = true;
             blackPanel.SetActive(false);
             finalActionCamera.SetActive(true);
             finalMissionBriefingObject.SetActive(true);
@@ -1345,12 +1346,15 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Time and health are tested separately, so one call can run both fail paths. Nothing happens
-    /// once a win has been handled.
+    /// once a win has been handled or the level has already failed.
     /// </summary>
     private void CheckLevelFailure()
     {
 
         if (GlobalInfo.MainGameInfo.levelComplete && levelFinished)
+            return;
+
+        if (GlobalInfo.MainGameInfo.levelFail)
             return;
 
         // The level fails when one second or less is left, not when the timer reaches zero.

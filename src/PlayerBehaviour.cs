@@ -142,6 +142,26 @@ public class PlayerBehaviour : MonoBehaviour
 		}
 
 		/// <summary>
+		/// Sent by GameManager.OnSitPressed; each press sits down or stands up.
+		/// </summary>
+		void OnCharacterSitPressed ()
+		{
+				GlobalInfo.MainGameInfo.sitFlag = !GlobalInfo.MainGameInfo.sitFlag;
+		}
+
+		void OnCharacterReload ()
+		{
+				StartCoroutine (ReloadDelay ());
+		}
+
+		private IEnumerator ReloadDelay ()
+		{
+				// The reload takes a second and a half; firing and the other actions wait for it.
+				yield return new WaitForSeconds (1.5f);
+				GlobalInfo.MainGameInfo.reloading = false;
+		}
+
+		/// <summary>
 		/// Reached through SendMessage from outside; val is the hit's damage amount.
 		/// </summary>
 		void OnDamage (float val)
@@ -192,7 +212,8 @@ public class PlayerBehaviour : MonoBehaviour
 						m4.SetActive (true);
 						ak47.SetActive (false);
 				}
-
+				// The models have swapped, so the next switch is allowed.
+				GlobalInfo.MainGameInfo.switchWeapon = false;
 		}
 	
 		private IEnumerator HitAction ()
