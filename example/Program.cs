@@ -24,6 +24,8 @@ public static class Program
 		string[] w = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0)
 			return;
+		// A name may hold spaces ("Mouse X"); the last word is the value or the method.
+		string name = string.Join (" ", w.Skip (1).SkipLast (1));
 		try {
 			switch (w [0]) {
 			case "wait":
@@ -38,12 +40,16 @@ public static class Program
 				Engine.Frame ();
 				break;
 			case "click":
-				GameObject target = GameObject.Find (w [1]) ?? throw new ArgumentException ("no active object is named " + w [1]);
-				target.SendMessage (w [2]);
-				Engine.Frame ();
+				Engine.Frame (() => {
+					GameObject target = GameObject.Find (name);
+					if (target == null)
+						Console.WriteLine ("no active object is named " + name);
+					else
+						target.SendMessage (w [^1]);
+				});
 				break;
 			case "touch":
-				TouchController.SetAxis (w [1], float.Parse (w [2], CultureInfo.InvariantCulture));
+				TouchController.SetAxis (name, float.Parse (w [^1], CultureInfo.InvariantCulture));
 				break;
 			case "press":
 				TouchController.PressButton (w [1]);

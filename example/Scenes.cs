@@ -177,7 +177,8 @@ public static class Scenes
 		gm.backgroundPanel = Panel ("BackgroundPanel");
 		gm.comingSoonPanel = Panel ("ComingSoonPanel");
 		gm.comingSoonSound = Make ("ComingSoonSound", gm.comingSoonPanel);
-		gm.comingSoonSound.AddComponent<AudioSource> ().Play ();
+		gm.comingSoonSound.AddComponent<AudioSource> ().clip = Clip ("coming soon");
+		gm.comingSoonSound.GetComponent<AudioSource> ().Play ();
 		gm.blackPanel = Make ("BlackPanel", null, false);
 		gm.finalMissionBriefingObject = Make ("FinalMissionBriefing", null, false);
 

@@ -3,7 +3,7 @@ using UnityEngine;
 public class AIPlayerBehaviour : MonoBehaviour
 {
 		public float health = 10;
-		public float damage = 5;
+		public float damage = 2;
 		public float fireInterval = 2;
 		private float fireTimeCounter;
 
