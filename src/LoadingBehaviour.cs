@@ -62,6 +62,9 @@ public class LoadingBehaviour : MonoBehaviour
 				GlobalInfo.MainGameInfo.currentBulletCount = 0;
 				GlobalInfo.MainGameInfo.currentGrenadeCount = 0;
 				GlobalInfo.MainGameInfo.destroyedVehicleCount = 0;
+				// A scene change sends no trigger exit, so a player who left a mission inside a
+				// secure area would start the next one hidden.
+				GlobalInfo.MainGameInfo.inSecArea = false;
 				GlobalInfo.MainGameInfo.clearEnemies = false;
 				GlobalInfo.MainGameInfo.targetPos = Vector3.zero;
 				GlobalInfo.MainGameInfo.switchWeapon = false;

@@ -37,7 +37,7 @@ static class Game
 		Engine.Run (0.2f);
 		if (skipBriefing) {
 			Engine.Tap ();
-			Engine.Frame ();
+			Engine.Run (0.04f);
 		}
 	}
 

@@ -157,11 +157,13 @@ public class MenuTests
 		MainGameInfo.currentMission = 7;
 		MainGameInfo.health = 3;
 		MainGameInfo.levelFail = true;
+		MainGameInfo.inSecArea = true;
 		MainGameInfo.currentWeaponType = WeaponType.Ak47;
 		Game.Load (3);
 		Assert.Equal (5, Engine.loadedLevel);
 		Assert.Equal (100, MainGameInfo.health);
 		Assert.False (MainGameInfo.levelFail);
+		Assert.False (MainGameInfo.inSecArea);
 		Assert.Equal (WeaponType.M4, MainGameInfo.currentWeaponType);
 		MainGameInfo.currentMission = 6;
 		Game.Load (3);
