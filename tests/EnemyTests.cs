@@ -6,13 +6,6 @@ public class EnemyTests
 {
 	static AIPlayerBehaviour FirstEnemy => Game.Get<AIPlayerBehaviour> ("Enemy");
 
-	static void Walk (string axis, float value, float seconds)
-	{
-		TouchController.SetAxis (axis, value);
-		Game.Run (seconds);
-		TouchController.SetAxis (axis, 0);
-	}
-
 	[Fact]
 	public void BulletsTakeTheCurrentWeaponsDamage ()
 	{
@@ -166,11 +159,11 @@ public class EnemyTests
 	public void HealthPickupAddsTenOnce ()
 	{
 		Game.Mission (1);
-		Walk ("Horizontal", 1, 1);
+		Game.Hold ("Horizontal", 1, 1);
 		Assert.Equal (110, MainGameInfo.health);
 		Assert.False (Game.Shown ("HealthPickup"));
-		Walk ("Horizontal", -1, 1);
-		Walk ("Horizontal", 1, 1);
+		Game.Hold ("Horizontal", -1, 1);
+		Game.Hold ("Horizontal", 1, 1);
 		Assert.Equal (110, MainGameInfo.health);
 	}
 
@@ -179,16 +172,16 @@ public class EnemyTests
 	{
 		Game.Mission (1);
 		TouchController.SetAxis ("Vertical", -1);
-		Walk ("Horizontal", -1, 2);
-		Walk ("Vertical", -1, 0.02f);
+		Game.Hold ("Horizontal", -1, 2);
+		TouchController.SetAxis ("Vertical", 0);
 		Assert.False (MainGameInfo.inSecArea);
 		Game.Click ("GameManager", "OnSitPressed");
 		Engine.Frame ();
 		Assert.True (MainGameInfo.inSecArea);
 		Game.Click ("GameManager", "OnSitPressed");
-		Walk ("Horizontal", 1, 4);
+		Game.Hold ("Horizontal", 1, 4);
 		Assert.True (MainGameInfo.inSecArea);
-		Walk ("Vertical", 1, 1);
+		Game.Hold ("Vertical", 1, 1);
 		Assert.False (MainGameInfo.inSecArea);
 	}
 }

@@ -57,6 +57,15 @@ static class Game
 
 	public static bool Shown (string name) => Find (name) != null;
 
+	// Holds a stick axis for that long, then lets go.
+	public static void Hold (string axis, float value, float seconds)
+	{
+		TouchController.SetAxis (axis, value);
+		Engine.Run (seconds);
+		TouchController.SetAxis (axis, 0);
+		Engine.Frame ();
+	}
+
 	public static void Fire (float seconds)
 	{
 		TouchController.PressButton ("FireButton");

@@ -6,14 +6,6 @@ public class GameplayTests
 {
 	static AudioSource MainAudio => Game.Get<AudioSource> ("Main Camera");
 
-	static void Look (string axis, float value, float seconds)
-	{
-		TouchController.SetAxis (axis, value);
-		Game.Run (seconds);
-		TouchController.SetAxis (axis, 0);
-		Engine.Frame ();
-	}
-
 	[Fact]
 	public void MissionStartsWithItsLoadoutAndBriefingThenShowsItsNumber ()
 	{
@@ -86,7 +78,7 @@ public class GameplayTests
 		Game.Click ("GameManager", "OnAimPressed");
 		Assert.Equal (0.8f, Game.Get<UISprite> ("Crosshair").color.r);
 		Assert.Equal (0.1f, Game.Get<UISprite> ("Crosshair").color.g);
-		Look ("Mouse X", 1, 0.5f);
+		Game.Hold ("Mouse X", 1, 0.5f);
 		Assert.Equal (1, Game.Get<UISprite> ("Crosshair").color.g);
 		Game.Click ("GameManager", "OnAimPressed");
 		Assert.False (Game.Shown ("Crosshair"));
@@ -96,9 +88,9 @@ public class GameplayTests
 	public void AimPitchIsPositiveLookingUpAndNegativeLookingDown ()
 	{
 		Game.Mission (1);
-		Look ("Mouse Y", 1, 0.3f);
+		Game.Hold ("Mouse Y", 1, 0.3f);
 		Assert.InRange (MainGameInfo.m4_vertAngle, 20, 30);
-		Look ("Mouse Y", -1, 0.6f);
+		Game.Hold ("Mouse Y", -1, 0.6f);
 		Assert.InRange (MainGameInfo.m4_vertAngle, -30, -20);
 	}
 
@@ -118,10 +110,10 @@ public class GameplayTests
 	public void ImpactEffectsFollowTheSurfaceHit ()
 	{
 		Game.Mission (1);
-		Look ("Mouse X", 1, 1);
+		Game.Hold ("Mouse X", 1, 1);
 		Game.Fire (0.35f);
 		Assert.True (Game.Shown ("MetalImpact(Clone)"));
-		Look ("Mouse X", -1, 2);
+		Game.Hold ("Mouse X", -1, 2);
 		Game.Fire (0.35f);
 		Assert.True (Game.Shown ("WoodImpact(Clone)"));
 		Assert.False (Game.Shown ("ConcreteImpact(Clone)"));
@@ -218,9 +210,7 @@ public class GameplayTests
 		Game.Click ("GameManager", "OnMeleeAttacking");
 		Engine.Frame ();
 		Assert.Equal (2, Game.Find ("Members2").transform.childCount);
-		TouchController.SetAxis ("Vertical", 1);
-		Game.Run (3.5f);
-		TouchController.SetAxis ("Vertical", 0);
+		Game.Hold ("Vertical", 1, 3.5f);
 		Game.Click ("GameManager", "OnMeleeAttacking");
 		Engine.Frame ();
 		Assert.Equal (1, Game.Find ("Members2").transform.childCount);
