@@ -65,6 +65,14 @@ public static class Scenes
 
 	static AudioClip Clip (string name) => new AudioClip (name);
 
+	static AudioSource Playing (GameObject o, AudioClip clip)
+	{
+		AudioSource source = o.AddComponent<AudioSource> ();
+		source.clip = clip;
+		source.Play ();
+		return source;
+	}
+
 	static void MainMenu ()
 	{
 		MainMenuBehaviour menu = Make<MainMenuBehaviour> ("MainMenu");
@@ -79,9 +87,7 @@ public static class Scenes
 		menu.butSound = Clip ("button");
 		menu.openingStory = Make ("OpeningStory", null, false);
 		menu.openingStoryBriefingSound = Make ("OpeningStoryBriefingSound", menu.openingStory);
-		AudioSource story = menu.openingStoryBriefingSound.AddComponent<AudioSource> ();
-		story.clip = Clip ("opening story");
-		story.Play ();
+		Playing (menu.openingStoryBriefingSound, Clip ("opening story"));
 		menu.AppFireWorks = "fireworks";
 		menu.AppAD = "display";
 		menu.AppAudio = "audio";
@@ -177,8 +183,7 @@ public static class Scenes
 		gm.backgroundPanel = Panel ("BackgroundPanel");
 		gm.comingSoonPanel = Panel ("ComingSoonPanel");
 		gm.comingSoonSound = Make ("ComingSoonSound", gm.comingSoonPanel);
-		gm.comingSoonSound.AddComponent<AudioSource> ().clip = Clip ("coming soon");
-		gm.comingSoonSound.GetComponent<AudioSource> ().Play ();
+		Playing (gm.comingSoonSound, Clip ("coming soon"));
 		gm.blackPanel = Make ("BlackPanel", null, false);
 		gm.finalMissionBriefingObject = Make ("FinalMissionBriefing", null, false);
 
@@ -213,9 +218,7 @@ public static class Scenes
 			Box (Make ("SecureZoneAlways", map, true, start + new Vector3 (6, 0, -6)), new Vector3 (4, 3, 4), new Vector3 (0, 1.5f, 0), true).AddComponent<SecrecyBehaviour> ().sec_Type = 1;
 			GunshipBehaviour gunship = Make<GunshipBehaviour> ("Gunship", map);
 			gunship.transform.position = start + new Vector3 (0, 0, -15);
-			gunship.gameObject.AddComponent<AudioSource> ().enabled = false;
-			gunship.GetComponent<AudioSource> ().clip = gm.helicopterSound;
-			gunship.GetComponent<AudioSource> ().Play ();
+			Playing (gunship.gameObject, gm.helicopterSound).enabled = false;
 			gunship.back_Motor = Make ("BackMotor", gunship.gameObject, true, start + new Vector3 (0, 1, -20)).transform;
 			gunship.top_Motor = Make ("TopMotor", gunship.gameObject, true, start + new Vector3 (0, 3, -15)).transform;
 
