@@ -486,9 +486,8 @@ public class GameManager : MonoBehaviour
         GlobalInfo.MainGameInfo.chVer_Speed = Mathf.Clamp (GlobalInfo.MainGameInfo.chVer_Speed, -1, 1f);
         GlobalInfo.MainGameInfo.chHor_Speed = Mathf.Clamp (GlobalInfo.MainGameInfo.chHor_Speed, -1, 1f);
 
-        // This tests the sum of the two axes, so opposite inputs cancel. For example, 0.3 and -0.3
-        // sum to 0 and pause the running sound.
-        if (GlobalInfo.MainGameInfo.chVer_Speed + GlobalInfo.MainGameInfo.chHor_Speed != 0)
+        // Either axis off centre plays the running sound; both at rest pause it.
+        if (GlobalInfo.MainGameInfo.chVer_Speed != 0 || GlobalInfo.MainGameInfo.chHor_Speed != 0)
         {
             if (!mainAudioSource.isPlaying)
             {
@@ -497,7 +496,7 @@ public class GameManager : MonoBehaviour
                 mainAudioSource.Play();
             }
         }
-        else if (GlobalInfo.MainGameInfo.chVer_Speed + GlobalInfo.MainGameInfo.chHor_Speed == 0 && (mainAudioSource != null))
+        else if (GlobalInfo.MainGameInfo.chVer_Speed == 0 && GlobalInfo.MainGameInfo.chHor_Speed == 0 && (mainAudioSource != null))
         {
             mainAudioSource.Pause();
         }
@@ -625,8 +624,8 @@ public class GameManager : MonoBehaviour
                 }
 
                 // Impact effects use the last raycast hit. Effects spawn 0.3 units above the hit
-                // point. Only AIPlayer hits deal damage.
-                if (raycastFlag)
+                // point. Only AIPlayer hits deal damage. An empty tick starts a reload and hits nothing.
+                if (raycastFlag && !GlobalInfo.MainGameInfo.reloading)
                 {
                     if (hitInfo.collider.CompareTag ("Sand"))
                     {

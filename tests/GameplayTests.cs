@@ -125,6 +125,8 @@ public class GameplayTests
 		Game.Mission (2);
 		MainGameInfo.currentBulletCount = 1;
 		Game.Fire (0.7f);
+		// The last round hits the enemy; the empty tick after it does not.
+		Assert.Equal (7, Game.Get<AIPlayerBehaviour> ("Enemy").health);
 		Assert.Equal (30, MainGameInfo.currentBulletCount);
 		Assert.True (MainGameInfo.reloading);
 		Assert.Equal ("reloading", MainAudio.lastOneShot.name);
