@@ -629,15 +629,15 @@ public class GameManager : MonoBehaviour
                 {
                     if (hitInfo.collider.CompareTag ("Sand"))
                     {
-                        GameObject particle = (GameObject)Instantiate (concreteImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3 (0, 0.3f, 0), Quaternion.identity);
+                        Instantiate (concreteImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3 (0, 0.3f, 0), Quaternion.identity);
                     }
                     if (hitInfo.collider.CompareTag ("Metal"))
                     {
-                        GameObject particle = (GameObject)Instantiate (metalImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3 (0, 0.3f, 0), Quaternion.identity);
+                        Instantiate (metalImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3 (0, 0.3f, 0), Quaternion.identity);
                     }
                     if (hitInfo.collider.CompareTag ("Wood"))
                     {
-                        GameObject particle = (GameObject)Instantiate (woodImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3 (0, 0.3f, 0), Quaternion.identity);
+                        Instantiate (woodImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3 (0, 0.3f, 0), Quaternion.identity);
                     }
                     if (hitInfo.collider.CompareTag ("AIPlayer"))
                     {

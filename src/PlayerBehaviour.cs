@@ -73,9 +73,9 @@ public class PlayerBehaviour : MonoBehaviour
 						// ejects from its own position.
 						if (catridgeTimeCounter > 0.2f) {
 								if (GlobalInfo.MainGameInfo.currentWeaponType != GlobalInfo.WeaponType.Aoc) {
-										GameObject bullet = (GameObject)Instantiate (mgCatridge, catridge_Pos.position, Quaternion.identity);
+										Instantiate (mgCatridge, catridge_Pos.position, Quaternion.identity);
 								} else {
-										GameObject bullet = (GameObject)Instantiate (mgCatridge, aoc_catridge_Pos.position, Quaternion.identity);
+										Instantiate (mgCatridge, aoc_catridge_Pos.position, Quaternion.identity);
 								}
 
 
