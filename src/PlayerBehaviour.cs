@@ -28,7 +28,7 @@ public class PlayerBehaviour : MonoBehaviour
 		public AudioClip human_Death_Clip;
 
 		private int randIndex;
-		private Vector3 temp = Vector3.zero;
+		private Vector3 levelAimPos = Vector3.zero;
 
 		private float originTpAngle;
 		private float lastTpAngle;
@@ -85,14 +85,14 @@ public class PlayerBehaviour : MonoBehaviour
 
 				switch (GlobalInfo.MainGameInfo.currentWeaponType) {
 				case GlobalInfo.WeaponType.M4:
-						// temp is the aimed point moved to the muzzle height, giving the level
+						// levelAimPos is the aimed point moved to the muzzle height, giving the level
 						// direction toward the target.
-						temp = new Vector3 (GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
+						levelAimPos = new Vector3 (GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
 
 						// m4_vertAngle is the pitch between the level line and the real aim line,
 						// 0 to 90 degrees before the sign is set.
-						GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle ((temp - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
-						originTpAngle = Vector3.Angle (Vector3.up, (temp - m4_shotPos.position).normalized);
+						GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle ((levelAimPos - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
+						originTpAngle = Vector3.Angle (Vector3.up, (levelAimPos - m4_shotPos.position).normalized);
 						lastTpAngle = Vector3.Angle (Vector3.up, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
 						// A larger angle from up means the aim points below level, so the pitch is
 						// negated. For example, aiming 30 degrees down gives -30.
@@ -106,9 +106,9 @@ public class PlayerBehaviour : MonoBehaviour
 
 				case GlobalInfo.WeaponType.Ak47:
 						// Ak47 and Aoc share the M4 pitch field and the M4 muzzle point.
-						temp = new Vector3 (GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
-						GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle ((temp - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
-						originTpAngle = Vector3.Angle (Vector3.up, (temp - m4_shotPos.position).normalized);
+						levelAimPos = new Vector3 (GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
+						GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle ((levelAimPos - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
+						originTpAngle = Vector3.Angle (Vector3.up, (levelAimPos - m4_shotPos.position).normalized);
 						lastTpAngle = Vector3.Angle (Vector3.up, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
 						if (originTpAngle < lastTpAngle)
 								GlobalInfo.MainGameInfo.m4_vertAngle = -GlobalInfo.MainGameInfo.m4_vertAngle;
@@ -118,10 +118,10 @@ public class PlayerBehaviour : MonoBehaviour
 
 						break;
 				case GlobalInfo.WeaponType.Aoc:
-						temp = new Vector3 (GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
+						levelAimPos = new Vector3 (GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
 
-						GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle ((temp - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
-						originTpAngle = Vector3.Angle (Vector3.up, (temp - m4_shotPos.position).normalized);
+						GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle ((levelAimPos - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
+						originTpAngle = Vector3.Angle (Vector3.up, (levelAimPos - m4_shotPos.position).normalized);
 						lastTpAngle = Vector3.Angle (Vector3.up, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
 
 						if (originTpAngle < lastTpAngle)
