@@ -1528,7 +1528,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                GlobalInfo.MainGameInfo.currentMission = GlobalInfo.MainGameInfo.currentMission;
+                // LevelCleared already held the index at the last mission.
                 StartCoroutine(SceneMenu());
             }
         }
